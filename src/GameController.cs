@@ -108,7 +108,7 @@ public class GameController : MonoBehaviour {
                     time += 3.0f;
 				// The front slip is its match, since Check only removes orders[0] and slips[0]
 				// stays in step with it.
-				iTween.ScaleTo(slips[0], iTween.Hash("x", 0, "y", 0, "time", 0.5, "oncomplete", "Kill", "oncompleteparams", slips[0]));
+				iTween.ScaleTo(slips[0], iTween.Hash("x", 0, "y", 0, "time", 0.5, "oncomplete", "Kill", "oncompleteparams", slips[0], "oncompletetarget", gameObject));
 				slips.RemoveAt(0);
 
 				if(orderList.complete == true && endless == false)
@@ -207,7 +207,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Called by name from iTween's oncomplete once the slip has shrunk.
+	/// Called by name from iTween's oncomplete, sent to this controller, once the slip has shrunk.
 	/// </summary>
 	void Kill(GameObject slip)
 	{

@@ -25,6 +25,8 @@ public class GameMaster : MonoBehaviour {
 	public static float MusicVolume;
 	public static float FXVolume;
 
+	bool muted;
+
 	void Start () {
 
 	}
@@ -34,8 +36,6 @@ public class GameMaster : MonoBehaviour {
 
 		//Update FOV and audio
 		Camera.main.fieldOfView = FOV;
-		// This is reapplied every frame, so the M toggle only lasts until the next frame.
-		AudioListener.volume = MasterVolume;
 
 		if (Input.GetKeyDown (KeyCode.Escape)) 
 		{
@@ -45,10 +45,12 @@ public class GameMaster : MonoBehaviour {
 
 		if (Input.GetKeyDown (KeyCode.M)) 
 		{
-			//Mute
-			AudioListener.volume = 1 - AudioListener.volume;
+			//Mute until M is pressed again; MasterVolume stays as it is
+			muted = !muted;
 
 		}
+
+		AudioListener.volume = muted ? 0 : MasterVolume;
 	
 	}
 

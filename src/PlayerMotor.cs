@@ -82,8 +82,7 @@ public class PlayerMotor : MonoBehaviour {
 
 			sunny = false;
 
-			// Movement here is unclamped; the bounds only apply in Move.
-			transform.position += new Vector3(Input.GetAxis("Horizontal"), 0.0f, Input.GetAxis("Vertical")) * Speed * Time.deltaTime;
+			Move(Input.GetAxis("Horizontal") * Speed * Time.deltaTime, Input.GetAxis("Vertical") * Speed * Time.deltaTime);
 			
 			// The checks are independent ifs, so presses on the same frame each submit.
 			if (Input.GetButtonDown ("Rain")) 
