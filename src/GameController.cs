@@ -33,6 +33,7 @@ public class GameController : MonoBehaviour {
 	int slipSpacing = 170;
 
 	List<GameObject> slips = new List<GameObject>();
+	List<GameObject> labels = new List<GameObject>();
 
 	// Use this for initialization
 	void Start () {
@@ -172,6 +173,13 @@ public class GameController : MonoBehaviour {
 			}
 		}
 
+		// The labels of the last batch go, so each city shows its name once and only while ordered.
+		foreach (GameObject label in labels)
+		{
+			Destroy(label);
+		}
+		labels.Clear();
+
 		int slipAddition = 0;
 
 		// Counts downward with Insert(0), so slips[0] ends up matching orders[0].
@@ -198,6 +206,7 @@ public class GameController : MonoBehaviour {
 				{
 					GameObject label = Instantiate(cityLabelPrefab, currentOrder.city.node.position + new Vector3(0, 2.0f, 0), new Quaternion()) as GameObject;
 					label.GetComponent<TextMesh>().text = currentOrder.city.name;
+					labels.Add(label);
 				}
 
 				currentOrderDuration = orderDuration;

@@ -41,8 +41,8 @@ public class LevelTokenController : MonoBehaviour {
 
 		}
 			
-		// Seconds are multiplied by 60 before formatting, so 1.5 displays as 00:01:30.
-		string Center = (System.TimeSpan.FromSeconds(Mathf.RoundToInt((float)GameMaster.CompletionTime[LevelNombre-offset] * 60f))).ToString();
+		// Best times are stored in seconds and shown to the whole second, so 90.4 displays as 00:01:30.
+		string Center = (System.TimeSpan.FromSeconds(Mathf.RoundToInt((float)GameMaster.CompletionTime[LevelNombre-offset]))).ToString();
 		timebox.text = Center;
 
 	

@@ -14,7 +14,7 @@ public class TimeDisplay : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Treats time as minutes, the same convention the level token uses.
+		// Treats time as minutes.
 		string Center = (System.TimeSpan.FromSeconds(time * 60)).ToString();
 		timeDisp.text = Center;
 	

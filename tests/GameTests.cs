@@ -127,7 +127,7 @@ public class GameTests
 		Assert.Contains("disabled", Line("Token2"));
 		Assert.EndsWith("Token2 is disabled\n", screen.ToString());
 		GameMaster.LevelsComplete = 1;
-		GameMaster.CompletionTime[1] = 0.75;
+		GameMaster.CompletionTime[1] = 45.4;
 		Play(new[] { "click Play Level LevelSelect", "show", "click Token2 Level", "show" });
 		Assert.DoesNotContain("disabled", Line("Token2", 1));
 		Assert.Contains("Text \"00:00:45\"", Screen(1));
