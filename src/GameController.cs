@@ -173,7 +173,7 @@ public class GameController : MonoBehaviour {
 			}
 		}
 
-		// The labels of the last batch go, so each city shows its name once and only while ordered.
+		// The last batch's labels go, so only the cities of the orders now out show their names.
 		foreach (GameObject label in labels)
 		{
 			Destroy(label);
