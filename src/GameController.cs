@@ -204,7 +204,7 @@ public class GameController : MonoBehaviour {
 
 				if (currentOrder.city.showNameOnMap)
 				{
-					GameObject label = Instantiate(cityLabelPrefab, currentOrder.city.node.position + new Vector3(0, 2.0f, 0), new Quaternion()) as GameObject;
+					GameObject label = Instantiate(cityLabelPrefab, currentOrder.city.node.position + new Vector3(0, 2.0f, 0), new Quaternion());
 					label.GetComponent<TextMesh>().text = currentOrder.city.name;
 					labels.Add(label);
 				}

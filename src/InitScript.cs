@@ -11,7 +11,7 @@ public class InitScript : MonoBehaviour
 	/// </summary>
 	void Awake() 
 	{
-		Transform Core = Instantiate(GMPrefab, Vector3.zero, Quaternion.identity) as Transform;
+		Transform Core = Instantiate(GMPrefab, Vector3.zero, Quaternion.identity);
 		Core.name = "GameMaster";
 		DontDestroyOnLoad(Core);
 

@@ -20,7 +20,7 @@ public class LightGen : MonoBehaviour {
 			gen.x += transform.position.x;
 			gen.z += transform.position.z;
 
-			Transform NewLight = Instantiate(prefabLight, gen, Quaternion.identity) as Transform;
+			Transform NewLight = Instantiate(prefabLight, gen, Quaternion.identity);
 			// Each light is scaled to between 0.4 and 1.2 times the prefab's size.
 			NewLight.localScale *= Random.Range(0.4f, 1.2f);
 

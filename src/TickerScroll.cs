@@ -41,7 +41,7 @@ public class TickerScroll : MonoBehaviour {
 
 						LastTicker = TickThis;
 						//Instantiate
-						currentTicker = Instantiate(Tickers[LastTicker],StartBox.transform.position + new Vector3(0,-30,0), Quaternion.identity) as Transform;
+						currentTicker = Instantiate(Tickers[LastTicker],StartBox.transform.position + new Vector3(0,-30,0), Quaternion.identity);
 						currentTicker.SetParent(transform, false);
 
 
