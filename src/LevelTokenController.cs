@@ -42,8 +42,7 @@ public class LevelTokenController : MonoBehaviour {
 		}
 			
 		// Best times are stored in seconds and shown to the whole second, so 90.4 displays as 00:01:30.
-		string Center = (System.TimeSpan.FromSeconds(Mathf.RoundToInt((float)GameMaster.CompletionTime[LevelNombre-offset]))).ToString();
-		timebox.text = Center;
+		timebox.text = System.TimeSpan.FromSeconds(Mathf.RoundToInt((float)GameMaster.CompletionTime[LevelNombre-offset])).ToString();
 
 	
 	}

@@ -15,8 +15,7 @@ public class TimeDisplay : MonoBehaviour {
 	void Update () {
 
 		// Treats time as minutes.
-		string Center = (System.TimeSpan.FromSeconds(time * 60)).ToString();
-		timeDisp.text = Center;
+		timeDisp.text = System.TimeSpan.FromSeconds(time * 60).ToString();
 	
 	}
 }
